@@ -62,7 +62,7 @@ namespace Dalrobex.TestComponents.Components.ConfigurationManager
             {
                 // The name coming back means the prefixed variable was unset, so the DefaultValue
                 // attribute is used, or null when the attribute is missing.
-                if (string.Equals(GetEnvironmentVariable(_appCode + "_" + property.Name), property.Name, StringComparison.InvariantCultureIgnoreCase))
+                if (string.Equals(GetEnvironmentVariable(_appCode + "_" + property.Name), _appCode + "_" + property.Name, StringComparison.InvariantCultureIgnoreCase))
                     return property.GetCustomAttributes<System.ComponentModel.DefaultValueAttribute>().FirstOrDefault() is System.ComponentModel.DefaultValueAttribute defaultValue ? defaultValue.Value as string : null;
             
                 var variable = GetEnvironmentVariable(_appCode + "_" + property.Name);

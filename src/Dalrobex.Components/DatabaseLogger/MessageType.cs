@@ -1,0 +1,11 @@
+namespace Dalrobex.Components.DatabaseLogger
+{
+    public enum MessageType
+    {
+        Detail,
+        Info,
+        Success,
+        Warning,
+        Error
+    }
+}
