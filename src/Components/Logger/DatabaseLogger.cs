@@ -55,7 +55,7 @@ namespace Dalrobex.TestComponents.Components.Logger
             {
                 EventId = _eventId,
                 Message = message,
-                Type = MessageType.Detail,
+                Type = MessageType.Error,
                 Time = DateTime.Now
             });
             _context.SaveChanges();
