@@ -15,26 +15,23 @@ namespace Dalrobex.TestComponents.Components.FileManager
     {
         private readonly string _root;
 
-        /// <summary>
-        /// Backslash paths make this store Windows-only.
-        /// </summary>
-        public string Delimiter => @"\";
+        public string Delimiter => Path.DirectorySeparatorChar.ToString();
 
         public LocalFileManager()
         {
             // The root ends with a separator so relative paths can be appended directly.
-            _root = @"C:\S3\";
+            _root = Path.GetFullPath("/S3/");
         }
 
         public LocalFileManager(string[] subfolder)
         {
-            // For example { "eu", "bucket" } gives root C:\S3\eu\bucket\.
-            _root = @"C:\S3\" + string.Join("\\", subfolder) + @"\";
+            // For example { "eu", "bucket" } gives root /S3/eu/bucket/ on Linux.
+            _root = Path.GetFullPath("/S3/") + string.Join(Delimiter, subfolder) + Delimiter;
         }
 
         public string AssembleDirectoryPath(params string[] folders)
         {
-            // Always ends with the delimiter, for example ("a","b") gives "a\b\".
+            // Always ends with the delimiter, for example ("a","b") gives "a/b/" on Linux.
             return string.Join(Delimiter, folders) + Delimiter;
         }
 
@@ -173,9 +170,7 @@ namespace Dalrobex.TestComponents.Components.FileManager
 
             // Creates the parent folders so that writing into a new subfolder does not fail.
             Directory.CreateDirectory(fileName.Remove(fileName.LastIndexOf(Delimiter)));
-            // OpenWrite does not truncate, so writing shorter content over a longer file leaves
-            // old bytes at the end.
-            using (var destinationStream = File.OpenWrite(fileName))
+            using (var destinationStream = File.Create(fileName))
             {
                 await content.CopyToAsync(destinationStream);
             }
