@@ -38,7 +38,7 @@ namespace Dalrobex.Components.ConfigurationManager
         /// <summary>
         /// The object handed out for T; every property read goes back to its manager.
         /// </summary>
-        public class ConfigurationProxy : DispatchProxy
+        private class ConfigurationProxy : DispatchProxy
         {
             internal BaseConfigurationManager<T> Manager { get; set; }
 
