@@ -5,7 +5,7 @@ namespace Dalrobex.TestComponents.Components.FileManager
     public class LocalFileManagerFactory : IFileManagerFactory
     {
         /// <summary>
-        /// With a region the layout is root\region\bucket; without one it is root\bucket.
+        /// With a region the layout is root/region/bucket; without one it is root/bucket.
         /// </summary>
         public IFileManager Create(string bucketName, string region = null)
         {
