@@ -83,20 +83,20 @@ namespace Dalrobex.TestComponents.Components.FileManager
                         }).ToList());
                 // Any other type lists folders first, then files.
                 default:
-                    var temp = new List<FileInformation>();
-                    temp.AddRange((from f in Directory.EnumerateDirectories(_root + path)
+                    var children = new List<FileInformation>();
+                    children.AddRange(from f in Directory.EnumerateDirectories(_root + path)
                         select new FileInformation
                         {
                             FilePath = f.Substring(_root.Length),
                             Type = FileType.Folder
-                        }));
-                    temp.AddRange((from f in Directory.EnumerateFiles(_root + path)
+                        });
+                    children.AddRange(from f in Directory.EnumerateFiles(_root + path)
                         select new FileInformation
                         {
                             FilePath = f.Substring(_root.Length),
                             Type = FileType.File
-                        }));
-                    return await Task.FromResult(temp);
+                        });
+                    return await Task.FromResult(children);
             }
         }
 
@@ -163,10 +163,7 @@ namespace Dalrobex.TestComponents.Components.FileManager
 
             // Splitting on the delimiter first keeps the separators out of the stripping.
             var fileName = _root + string.Join(Delimiter, path.Split(Delimiter[0])
-                .Select(s =>
-                {
-                    return RemoveInvalidFileCharacters(s, invalidChars);
-                }));
+                .Select(s => RemoveInvalidFileCharacters(s, invalidChars)));
 
             // Creates the parent folders so that writing into a new subfolder does not fail.
             Directory.CreateDirectory(fileName.Remove(fileName.LastIndexOf(Delimiter)));
