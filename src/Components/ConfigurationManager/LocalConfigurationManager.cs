@@ -56,7 +56,7 @@ namespace Dalrobex.TestComponents.Components.ConfigurationManager
             return Environment.ExpandEnvironmentVariables(retrievedVariable);
         }
         
-        protected override object GetConfigurationValue(System.Reflection.PropertyInfo property)
+        protected override object GetConfigurationValue(PropertyInfo property)
         {
             if (typeof(string) == property.PropertyType)
             {
